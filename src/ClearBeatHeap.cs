@@ -1,0 +1,13 @@
+public class ClearBeatHeap : Performance
+{
+	public ClearBeatHeap()
+	{
+	}
+
+	public override float LumpUpdate(float timePassed)
+	{
+		Lump.ClearAllBeatsFromHeap();
+		
+		return timePassed;
+	}
+}

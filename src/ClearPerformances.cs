@@ -1,0 +1,13 @@
+public class ClearPerformances : Performance
+{
+	public ClearPerformances ()
+	{
+	}
+	
+	public override float LumpUpdate(float timePassed)
+	{
+		Lump.ClearAllPerformances();
+		
+		return timePassed;
+	}
+}

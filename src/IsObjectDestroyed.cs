@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+public class IsObjectDestroyed : Condition
+{
+	public UnityEngine.GameObject ObjectToMonitor;
+	
+	public IsObjectDestroyed ()
+	{
+	}
+	
+	protected override bool InternalEvaluate(System.Collections.Generic.Dictionary<string, Entity> actors)
+	{
+		return ObjectToMonitor == null;
+	}
+}
