@@ -2,8 +2,9 @@
  * Runs one scene: it picks a cast of entities for named roles, engages when its entry conditions
  * hold, hands its sub-performance tree to Lump, and reports completion from a flattened list of
  * everything it plays. EvaluateEngageCondition leaves the accepted cast in _selectedActingCast and
- * _actingEntitiesByRole. Engage then reuses that state, so it must follow a successful evaluation,
- * and EvaluateDismissCondition also overwrites the same fields. GenerateMetaData walks the
+ * _actingEntitiesByRole; it turns down an actor engaged in an unfinished beat unless that beat owns
+ * this one, so a nested beat shares its owner's cast. Engage then reuses that state, so it must
+ * follow a successful evaluation, and EvaluateDismissCondition also overwrites the same fields. GenerateMetaData walks the
  * performance graph, marks each node as owned by this beat and sorts it into plain performances or
  * nested beats, and Completed checks both lists. EnsureChildrenAreCorrect rebuilds the expected
  * child objects in the scene hierarchy.
@@ -78,6 +79,7 @@ public class Beat : BeatRoot {
 			// A nested beat keeps its performances in its own lists, so only the beat itself is
 			// recorded here, and its Completed covers them.
 			Beat asBeat = (Beat)perf;
+			asBeat.owningBeat = this;
 			_metaSubBeatList.Add( asBeat );
 			asBeat.GenerateMetaData();
 		} else {
@@ -154,6 +156,7 @@ public class Beat : BeatRoot {
 
 		// Uses _actingEntitiesByRole as left by the last successful EvaluateEngageCondition.
 		EngageActors();
+		Init( _actingEntitiesByRole );
 		
 		// Reset so a repeating beat starts its tree unfinished before Lump plays it with the role
 		// map.
@@ -216,7 +219,7 @@ public class Beat : BeatRoot {
 		var ca = new CastingAgent( actingEntities, owningEntity, this );
 
 		// for the purpose of engaging we only accept castings whose
-		// entities are not engaged in not completed beats.
+		// entities are not engaged in not completed beats, other than our owners.
 		while( ( _selectedActingCast = ca.GetNextCast() ) != null ) {
 			bool goodCasting = true;
 
@@ -224,9 +227,9 @@ public class Beat : BeatRoot {
 				var otherBeat = Entity.GetEntityByGuid( _selectedActingCast[ i ] ).BeatEngagedIn;
 
 				if( otherBeat != null ) {
-					// An actor rules out the cast if its beat is unfinished, or if that beat owns
-					// this one even when finished.
-					if( !otherBeat.Completed || OwnedAtSomeLevelBy( otherBeat ) ) {
+					// An actor rules out the cast if its beat is unfinished and does not own this
+					// one.
+					if( !( otherBeat.Completed || OwnedAtSomeLevelBy( otherBeat ) ) ) {
 						goodCasting = false;
 					}
 				}

@@ -44,6 +44,7 @@ public class BeatCollection : BeatRoot {
 		Lump.BeatLog( "Collection '" + this.gameObject.name + "' engaging '" + Beats[ _selectedBeat ].gameObject.name + "'." );
 
 		Beats[ _selectedBeat ].Engage();
+		Init( Beats[ _selectedBeat ].Actors );
 	}
 	
 	public override bool EvaluateDismissCondition() {

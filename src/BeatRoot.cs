@@ -45,7 +45,9 @@ public abstract class BeatRoot : Performance {
 	}
 	
 	public virtual void Update() {
-		
+		if( !Application.isPlaying ) {
+			EnsureChildrenAreCorrect();
+		}
 	}
 
 	public virtual void CorrectOwningEntity( Entity ourOwner ) {

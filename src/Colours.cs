@@ -39,6 +39,7 @@ public static class Colours {
 
 		      switch (sextant)
 		      {
+		            case 6:
 		            case 0:
 		                  r = v;
 		                  g = mid1;

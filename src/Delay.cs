@@ -7,6 +7,10 @@ public class Delay : Performance
 	
 	private float _timeDelayCounter;
 	
+	public Delay()
+	{
+	}
+	
 	public Delay(float timeDelay)
 	{
 		TimeDelay = timeDelay;

@@ -47,6 +47,9 @@ public class Entity : MonoBehaviour {
 		if( Application.isPlaying && !_initialised ) {
 			AttemptInitialise();
 		}
+		else if( !Application.isPlaying ) {
+			CorrectOwnedBeats();
+		}
 	}
 
 	void OnDestroy() {
@@ -127,7 +130,9 @@ public class Entity : MonoBehaviour {
 	}
 
 	public static void CleanAllLists() {
-		throw new NotImplementedException( "That isn't implemented. Don't be daft." );
+		_entitiesByGUID.Clear();
+		_entityListsByTag.Clear();
+		_entitiesByLabel.Clear();
 	}
 
 	public static void AddNewEntity( Entity newEntity ) {

@@ -32,20 +32,23 @@ public class PerformanceManager
 		
 		for (int iter = 0; iter < _currentPerformances.Count; ++iter)
 		{
-			timeRemaining = _currentPerformances[iter].LumpUpdate(timePassed);
+			Performance performance = _currentPerformances[iter];
+			
+			timeRemaining = performance.LumpUpdate(timePassed);
 			
 			if (timeRemaining >= 0)
 			{
-				Lump.PerformanceLog("Performance ended: " + _currentPerformances[iter]);
-				_currentPerformances[iter].Completed = true;
+				Lump.PerformanceLog("Performance ended: " + performance);
+				performance.Completed = true;
 				
 				//add the next performances to the manager
-				foreach (Performance next in _currentPerformances[iter].Next)
+				foreach (Performance next in performance.Next)
 				{
-					Lump.AddPerformance(next, _currentPerformances[iter].Actors);
+					Lump.AddPerformance(next, performance.Actors);
 				}
 				
-				_currentPerformances.RemoveAt(iter);
+				//the performance may have cleared the list
+				_currentPerformances.Remove(performance);
 				
 				--iter;
 			}

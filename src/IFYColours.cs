@@ -1,0 +1,6 @@
+public enum IFYColours {
+	X,
+	Yellow,
+	Blue,
+	Red
+}

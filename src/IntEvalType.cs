@@ -1,0 +1,8 @@
+public enum IntEvalType
+{
+	Equal,
+	GreaterThan,
+	LessThan,
+	GreaterThanOrEqual,
+	LessThanOrEqual
+}
