@@ -2,32 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Build;
 
 public class LegTests : SceneTest
 {
-	// A leg standing at x, with its touch area on the given half of the view.
-	static LegUpDownManager Leg(string name, float x, Rect half, Camera camera)
-	{
-		TouchArea area = Add<TouchArea>(name + " touch area");
-		area.viewportCamera = camera;
-		area.viewportRect = half;
-		LegUpDownManager leg = Add<LegUpDownManager>(name);
-		leg.transform.position = new Vector3(x, -3, 0);
-		leg.touchAreaWorldProjector = area.gameObject.AddComponent<TouchAreaWorldProjector>();
-		leg.touchAreaWorldProjector.touchArea = area;
-		leg.legRigidBody = leg.gameObject.AddComponent<Rigidbody>();
-		leg.legStateIdentifier = leg.gameObject.AddComponent<LegStateIdentifier>();
-		leg.axialBlackHole = leg.gameObject.AddComponent<AxialBlackHole>();
-		leg.saveAxialTargetPointToThisTransform = leg.axialBlackHole.target = new GameObject(name + " target").transform;
-		leg.gravityForce = leg.gameObject.AddComponent<ConstantForce>();
-		leg.gravityForce.force = new Vector3(0, -10, 0);
-		leg.stompForce = leg.gameObject.AddComponent<ConstantForceDisabledOnImpact>();
-		leg.stompForce.force = new Vector3(0, -30, 0);
-		leg.stompForce.enabled = false;
-		leg.viewportConstraints = half;
-		return leg;
-	}
-
 	[Fact]
 	public void LegLiftsOnADragAndStompsOnAFastRelease()
 	{

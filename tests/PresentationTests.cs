@@ -2,58 +2,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Build;
 
 public class PresentationTests : SceneTest
 {
-	static readonly Vector3 Left = new Vector3(-1, 0, 0);
-	static readonly Vector3 Right = new Vector3(1, 0, 0);
-
 	static T Find<T>(string name)
 	{
 		return Host.Objects.Where(o => o.name == name).Select(o => o.GetComponent<T>()).First(c => c != null);
-	}
-
-	// True when the handler of that clip shows it on its sprite.
-	static bool Shown(string clip)
-	{
-		tk2dAnimatedSprite sprite = Find<tk2dAnimatedSprite>(clip);
-		return sprite.enabled && sprite.CurrentClip != null && sprite.CurrentClip.name == clip;
-	}
-
-	static tk2dAnimatedSprite Sprite(string clip, Component owner = null)
-	{
-		tk2dAnimatedSprite sprite = owner == null ? Add<tk2dAnimatedSprite>(clip) : owner.gameObject.AddComponent<tk2dAnimatedSprite>();
-		sprite.anim = Add<tk2dSpriteAnimation>(clip + " library");
-		sprite.anim.clips = new[] { new tk2dSpriteAnimationClip { name = clip } };
-		return sprite;
-	}
-
-	static TwoDeeToolkitCharacterAnimationHandler Handler(Component parent, string clip)
-	{
-		TwoDeeToolkitCharacterAnimationHandler handler = Add<TwoDeeToolkitCharacterAnimationHandler>(clip, parent);
-		handler.animationClipName = clip;
-		handler.twodeeTKAnimatedSprite = Sprite(clip, handler);
-		return handler;
-	}
-
-	// Each action faces left or right, with one animation each, its clip named owner + action + side.
-	static CharacterRepresentation Character(Component owner, params string[] actions)
-	{
-		CharacterRepresentation character = owner.gameObject.AddComponent<CharacterRepresentation>();
-		foreach (string name in actions)
-		{
-			ActionRepresentation action = Add<ActionRepresentation>(name, owner);
-			foreach (var (side, direction) in new[] { ("Left", Left), ("Right", Right) })
-			{
-				FacingDirectionActionRepresentation facing = Add<FacingDirectionActionRepresentation>(owner.name + name + side, action);
-				facing.animations.Add(Handler(facing, owner.name + name + side));
-				action.facingDirectionRepresentations.Add(facing);
-				action.directionFacing.Add(direction);
-			}
-			character.actionRepresentations.Add(action);
-		}
-		character.initialAction = character.actionRepresentations[0];
-		return character;
 	}
 
 	[Fact]
@@ -68,14 +23,12 @@ public class PresentationTests : SceneTest
 		Frames(1);
 
 		character.SetDirection(new Vector3(2, 1, 0), Vector3.zero);
-		Assert.True(Shown("heroStandRight"));
+		Assert.Equal("heroStandRight", Showing(character));
 		character.ChangeAction("Walk");
 		character.SetDirection(Right, Vector3.up);
-		Assert.False(Shown("heroStandRight"));
-		Assert.True(Shown("heroWalkRightUp"));
+		Assert.Equal("heroWalkRightUp", Showing(character));
 		character.SetDirection(Right, -Vector3.up);
-		Assert.False(Shown("heroWalkRightUp"));
-		Assert.True(Shown("heroWalkRight"));
+		Assert.Equal("heroWalkRight", Showing(character));
 		Assert.Contains("because we have no such action", Assert.Throws<Exception>(() => character.ChangeAction("Fly")).Message);
 		Add<CharacterRepresentation>("Nobody");
 		Assert.Contains("You must provide action representations", Assert.Throws<Exception>(() => Frames(1)).Message);
@@ -93,26 +46,6 @@ public class PresentationTests : SceneTest
 		Assert.True(handler.theAnimation.IsPlaying("Bow"));
 	}
 
-	static ImForYouPlayer Player(string name, Vector3 position)
-	{
-		Entity entity = Actor(name);
-		entity.transform.position = position;
-		GameObject o = entity.gameObject;
-		ImForYouPlayer player = o.AddComponent<ImForYouPlayer>();
-		player.simpleMover = o.AddComponent<SimpleMover>();
-		player.keyboardControl1 = o.AddComponent<IFYKeyMover>();
-		player.keyboardControl2 = o.AddComponent<IFYKeyMover>();
-		player.mouseControl = o.AddComponent<IFYClickMover>();
-		player.keyboardControl1.simpleMover = player.keyboardControl2.simpleMover = player.mouseControl.simpleMover = player.simpleMover;
-		player.animatedSprite = Sprite(name, player);
-		player.yellowDummySprite = Sprite("yellow");
-		player.blueDummySprite = Sprite("blue");
-		player.redDummySprite = Sprite("red");
-		player.zapSound = o.AddComponent<AudioSource>();
-		player.characterRepresentation = Character(player, "Stand", "Walk", "Zap");
-		return player;
-	}
-
 	[Fact]
 	public void PlayersTakeTheirColourStandWalkFaceAndZap()
 	{
@@ -122,6 +55,7 @@ public class PresentationTests : SceneTest
 		Frames(1);
 		hero.Init();
 		other.Init();
+		Assert.Equal(new[] { hero, other }, ImForYouPlayer.AllPlayers);
 
 		foreach (var (colour, controls, dummy, tag) in new[] { (IFYColours.Red, 2, hero.redDummySprite, "redplayer"), (IFYColours.Blue, 1, hero.blueDummySprite, "blueplayer"), (IFYColours.Yellow, 0, hero.yellowDummySprite, "yellowplayer") })
 		{
@@ -131,17 +65,17 @@ public class PresentationTests : SceneTest
 			Assert.Equal(new[] { hero.GetComponent<Entity>() }, Entity.GetEntitiesByTag(tag));
 		}
 		Frames(1);
-		Assert.True(Shown("heroStandRight"));
+		Assert.Equal("heroStandRight", Showing(hero));
 		Input.SetKey(KeyCode.W, true);
 		Frames(3);
 		Assert.True(hero.transform.position.y > 0);
-		Assert.True(Shown("heroWalkRight"));
+		Assert.Equal("heroWalkRight", Showing(hero));
 		hero.transform.position = Left;
 		Frames(1);
-		Assert.True(Shown("heroWalkLeft"));
+		Assert.Equal("heroWalkLeft", Showing(hero));
 
 		hero.Zap();
-		Assert.True(Shown("heroZapLeft"));
+		Assert.Equal("heroZapLeft", Showing(hero));
 		Assert.True(hero.zapSound.isPlaying);
 		Assert.False(hero.enabled || hero.simpleMover.enabled);
 	}
@@ -201,7 +135,7 @@ public class PresentationTests : SceneTest
 		Assert.Equal(0.5f, robot.animatedSprite.color.a, 3);
 		Frames(7);
 		Assert.Equal(1, robot.animatedSprite.color.a);
-		Assert.True(Shown("robotStandLeft"));
+		Assert.Equal("robotStandLeft", Showing(robot));
 		robot.Disappear();
 		Assert.False(robot.simpleMover.enabled);
 		Frames(6);
