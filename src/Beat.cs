@@ -4,9 +4,9 @@
  * everything it plays. EvaluateEngageCondition leaves the accepted cast in _selectedActingCast and
  * _actingEntitiesByRole; it turns down an actor engaged in an unfinished beat unless that beat owns
  * this one, so a nested beat shares its owner's cast. Engage then reuses that state, so it must
- * follow a successful evaluation, and EvaluateDismissCondition also overwrites the same fields. GenerateMetaData walks the
- * performance graph, marks each node as owned by this beat and sorts it into plain performances or
- * nested beats, and Completed checks both lists. EnsureChildrenAreCorrect rebuilds the expected
+ * follow a successful evaluation, and EvaluateDismissCondition also overwrites the same fields.
+ * GenerateMetaData walks the performance graph, marks each node as owned by this beat and sorts it
+ * into plain performances or nested beats, and Completed checks both lists. EnsureChildrenAreCorrect rebuilds the expected
  * child objects in the scene hierarchy.
  */
 using UnityEngine;
