@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 // Builds objects in code as an author would in the editor; the tests build with it too.

@@ -148,18 +148,18 @@ public class PresentationTests : SceneTest
 	[Fact]
 	public void CameraAndTweenFollowTheirTargets()
 	{
-		Add<ImForYouPlayer>("a").transform.position = new Vector3(2, 0, 0);
-		Add<ImForYouPlayer>("b").transform.position = new Vector3(4, 2, 0);
+		ImForYouPlayer first = Add<ImForYouPlayer>("First");
+		first.transform.position = new Vector3(2, 0, 0);
+		ImForYouPlayer second = Add<ImForYouPlayer>("Second");
+		second.transform.position = new Vector3(4, 2, 0);
 		IMFYCamera camera = Add<IMFYCamera>("Camera");
 		TweenStayOnTransform follower = Add<TweenStayOnTransform>("Follower");
 		follower.transformToStickWith = new GameObject("Target").transform;
 		follower.transformToStickWith.position = new Vector3(0, 5, 0);
 		follower.transformToStickWith.rotation = Quaternion.Euler(0, 90, 0);
 		Play();
-		foreach (GameObject player in Host.Objects.Where(o => o.name.Length == 1))
-		{
-			player.GetComponent<ImForYouPlayer>().Init();
-		}
+		first.Init();
+		second.Init();
 
 		Frames(2);
 		Assert.InRange(camera.transform.position.x, 0.5f, 2.5f);

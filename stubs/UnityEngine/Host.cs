@@ -30,16 +30,15 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime = 0.1f)
 		{
 			Time.deltaTime = deltaTime;
-			bool playing = Application.isPlaying;
 			foreach (MonoBehaviour script in Live())
 			{
-				if (!script.started && (playing || IsEditModeScript(script)) && IsLive(script))
+				if (!script.started && IsLive(script))
 				{
 					script.started = true;
 					Call(script, "Start");
 				}
 			}
-			if (playing)
+			if (Application.isPlaying)
 			{
 				Send("FixedUpdate");
 				foreach (Rigidbody body in scene.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null).ToList())
@@ -53,13 +52,7 @@ namespace UnityEngine
 			}
 			else
 			{
-				foreach (MonoBehaviour script in Live().Where(IsEditModeScript))
-				{
-					if (script.started && IsLive(script))
-					{
-						Call(script, "Update");
-					}
-				}
+				Send("Update");
 			}
 			Flush();
 		}
@@ -102,9 +95,10 @@ namespace UnityEngine
 			return scene.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
 		}
 
+		// The scripts that the current mode runs.
 		static List<MonoBehaviour> Live()
 		{
-			return scene.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			return scene.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(s => Application.isPlaying || IsEditModeScript(s)).ToList();
 		}
 
 		static bool IsLive(MonoBehaviour script)
