@@ -341,15 +341,21 @@ public class StoryTests : SceneTest
 		Entity walker = Actor("walker");
 		walker.gameObject.AddComponent<CharacterController>();
 		Transform target = new GameObject("Target").transform;
-		target.position = new Vector3(2, 1, 0);
+		target.position = new Vector3(3, 4, 0);
 		Beat beat = NewBeat("Walk", null, "me", "walker");
 		SimpleMoveCharacterController move = Perf<SimpleMoveCharacterController>(beat);
 		move.TargetMovePoint = target;
+		move.SpeedCap = 2;
 		MakeLump(beat);
 		Play();
 
-		Frames(2);
-		Assert.InRange(walker.transform.position.x, 0.1f, 1.9f);
+		for (int i = 0; i < 5; i++)
+		{
+			Vector3 before = walker.transform.position;
+			Frames(1, 0.1f);
+			Assert.InRange((walker.transform.position - before).magnitude, 0f, 0.2f);
+		}
+		Assert.True(walker.transform.position.magnitude > 0.1f);
 		RunUntil(() => move.Completed);
 		Assert.True((walker.transform.position - target.position).magnitude <= 0.001f);
 	}

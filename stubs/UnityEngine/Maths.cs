@@ -110,7 +110,7 @@ namespace UnityEngine
 				offset = offset.normalized * maxOffset;
 			}
 			Vector3 spring = (currentVelocity + offset * omega) * dt;
-			Vector3 next = target + (offset + spring) * decay;
+			Vector3 next = current - offset + (offset + spring) * decay;
 			currentVelocity = (currentVelocity - spring * omega) * decay;
 			if (Dot(target - current, next - target) > 0)
 			{
