@@ -34,7 +34,10 @@ public class Entity : MonoBehaviour {
 	bool _initialised = false;
 	public void AddTag( string newTag ) {
 		tags.Add( newTag );
-		AddTagForEntity( this, newTag );
+		// Before Start the entity is not registered yet, and AddNewEntity registers its tags then.
+		if( _entitiesByGUID.ContainsKey( guid ) ) {
+			AddTagForEntity( this, newTag );
+		}
 	}
 
 	void Start() {

@@ -87,7 +87,7 @@ public class ImForYouPlayer : MonoBehaviour {
 				totalPosition += AllPlayers[i].transform.position;
 			}
 		}
-		totalPosition /= AllPlayers.Count - 1;
+		totalPosition /= Mathf.Max (1, AllPlayers.Count - 1);
 
 		// Facing direction is the direction to center
 		Vector3 facingDirection = transform.position - totalPosition;
@@ -114,7 +114,7 @@ public class ImForYouPlayer : MonoBehaviour {
 				totalPosition += AllPlayers[i].transform.position;
 			}
 		}
-		totalPosition /= AllPlayers.Count - 1;
+		totalPosition /= Mathf.Max (1, AllPlayers.Count - 1);
 
 		// Facing direction is the direction to center
 		Vector3 facingDirection = transform.position - totalPosition;

@@ -18,6 +18,10 @@ public class Innocent : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy () {
+		innocents.Remove (this);
+	}
+	
 	// Update is called once per frame
 	void Update () {
 	

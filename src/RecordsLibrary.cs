@@ -18,9 +18,9 @@ public class RecordsLibrary
 	{
 		try
 		{
-			globalRecord.LookUp(record);
+			string recordOnly;
 			
-			return true;
+			return globalRecord.LookUpLib(record, out recordOnly)._records.ContainsKey(recordOnly);
 		}
 		catch (RecordNotFoundException)
 		{
@@ -65,9 +65,9 @@ public class RecordsLibrary
 	{
 		try
 		{
-			LookUp(record);
+			string recordOnly;
 			
-			return true;
+			return LookUpLib(record, out recordOnly)._records.ContainsKey(recordOnly);
 		}
 		catch (RecordNotFoundException)
 		{
@@ -112,7 +112,7 @@ public class RecordsLibrary
 	
 	protected int LookUpRecord(string recordName)
 	{
-		return _records[recordName];
+		return _records.ContainsKey(recordName) ? _records[recordName] : 0;
 	}
 	
 	protected RecordsLibrary LookUpLib(string lookUpString, out string recordByItself)
@@ -152,10 +152,8 @@ public class RecordsLibrary
 				
 				return this;
 			}
-			else //if it doesn't already exist, create it
+			else //if it doesn't already exist, SetRecord adds it and LookUpRecord reads it as 0
 			{
-				_records.Add(lookUpString, 0);
-				
 				recordByItself = lookUpString;
 				
 				return this;

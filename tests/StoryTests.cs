@@ -243,7 +243,10 @@ public class StoryTests : SceneTest
 		Assert.Equal(2, RecordsLibrary.GlobalValueOfInt("job8/a/b"));
 		Assert.True(RecordsLibrary.GlobalValueOfBool("job8/a/flag"));
 		Assert.Equal(0, RecordsLibrary.GlobalValueOfInt("job8/a/unset"));
+		Assert.False(RecordsLibrary.GlobalContains("job8/a/unset"));
+		Assert.True(RecordsLibrary.GlobalContains("job8/a/flag"));
 		Assert.Equal(7, entity.records.ValueOfInt("job8/a/b"));
+		Assert.False(entity.records.Contains("job8/a/flag"));
 		Assert.False(entity.records.ValueOfBool("job8/a/flag"));
 	}
 
@@ -373,13 +376,18 @@ public class StoryTests : SceneTest
 		Assert.Same(kept, Entity.GetEntityByUniqueLabel("job13kept"));
 		Assert.Equal(new[] { gone, kept }, Entity.GetEntitiesByTag("crowd"));
 		kept.AddTag("lead");
+		Entity late = Actor("job13late");
+		late.AddTag("lead");
 		Assert.Equal(new[] { kept }, Entity.GetEntitiesByTag("lead"));
 		MakeLump();
 		Frames(1);
 		Assert.Equal(1, Lump.NumberOfBeatsInHeap);
+		Assert.Equal(new[] { kept, late }, Entity.GetEntitiesByTag("lead"));
 		UnityEngine.Object.Destroy(gone.gameObject);
+		UnityEngine.Object.Destroy(late.gameObject);
 		Frames(1);
 		Assert.Equal(new[] { kept }, Entity.GetEntitiesByTag("crowd"));
+		Assert.Equal(new[] { kept }, Entity.GetEntitiesByTag("lead"));
 		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByGuid(gone.guid));
 		Entity.CleanAllLists();
 		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByGuid(kept.guid));

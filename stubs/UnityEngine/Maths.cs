@@ -304,5 +304,10 @@ namespace UnityEngine
 		{
 			return value < min ? min : value > max ? max : value;
 		}
+
+		public static int Max(int a, int b)
+		{
+			return a > b ? a : b;
+		}
 	}
 }
