@@ -144,20 +144,11 @@ public class RecordsLibrary
 				return _childLibs[nextRecord].LookUpLib(furtherRecord, out recordByItself);
 			}
 		}
-		else //the mechanism to look up children
+		else //the mechanism to look up children; a record that doesn't exist yet is added by SetRecord and read as 0 by LookUpRecord
 		{
-			if (_records.ContainsKey(lookUpString))
-			{
-				recordByItself = lookUpString;
-				
-				return this;
-			}
-			else //if it doesn't already exist, SetRecord adds it and LookUpRecord reads it as 0
-			{
-				recordByItself = lookUpString;
-				
-				return this;
-			}
+			recordByItself = lookUpString;
+			
+			return this;
 		}
 	}
 }
