@@ -16,16 +16,16 @@ public class StoryTests : SceneTest
 		Delay delay = Perf<Delay>(beat);
 		delay.TimeDelay = 1;
 		ChangeIntRecordTo change = Perf<ChangeIntRecordTo>(delay);
-		change.Record = "job1/opening";
+		change.Record = "opening/scene";
 		change.NewValue = 5;
-		RecordsLibrary.GlobalSet("job1/opening", 1);
+		RecordsLibrary.GlobalSet("opening/scene", 1);
 		MakeLump(beat);
 		Play();
 
 		Frames(3);
-		Assert.Equal(1, RecordsLibrary.GlobalValueOfInt("job1/opening"));
+		Assert.Equal(1, RecordsLibrary.GlobalValueOfInt("opening/scene"));
 		Frames(1);
-		Assert.Equal(5, RecordsLibrary.GlobalValueOfInt("job1/opening"));
+		Assert.Equal(5, RecordsLibrary.GlobalValueOfInt("opening/scene"));
 		Assert.False(beat.Next[0].Completed);
 		Frames(1);
 		Assert.True(beat.Next[0].Completed);
@@ -125,14 +125,14 @@ public class StoryTests : SceneTest
 		Beat beat = NewBeat("Waiting", null);
 		Never(beat);
 		RecordBool dismiss = Add<RecordBool>("Dismiss", beat);
-		dismiss.RecordName = "job5/dismiss";
+		dismiss.RecordName = "dismissal/dismiss";
 		beat.dismissCondition = dismiss;
 		MakeLump(beat);
 		Play();
 
 		Frames(2);
 		Assert.Equal(1, Lump.NumberOfBeatsInHeap);
-		RecordsLibrary.GlobalSet("job5/dismiss", true);
+		RecordsLibrary.GlobalSet("dismissal/dismiss", true);
 		Frames(1);
 		Assert.Equal(0, Lump.NumberOfBeatsInHeap);
 		Assert.Null(beat.Actors);
@@ -169,13 +169,13 @@ public class StoryTests : SceneTest
 		Assert.False(holds(or));
 
 		RecordBool recordBool = Add<RecordBool>("Bool");
-		recordBool.RecordName = "job6/bool";
-		RecordsLibrary.GlobalSet("job6/bool", true);
+		recordBool.RecordName = "conditions/bool";
+		RecordsLibrary.GlobalSet("conditions/bool", true);
 		Assert.True(holds(recordBool));
 		RecordInt recordInt = Add<RecordInt>("Int");
-		recordInt.RecordName = "job6/int";
+		recordInt.RecordName = "conditions/int";
 		recordInt.Value = 3;
-		RecordsLibrary.GlobalSet("job6/int", 3);
+		RecordsLibrary.GlobalSet("conditions/int", 3);
 		foreach (var (type, expected) in new[] { (IntEvalType.Equal, true), (IntEvalType.GreaterThan, false), (IntEvalType.LessThan, false), (IntEvalType.GreaterThanOrEqual, true), (IntEvalType.LessThanOrEqual, true) })
 		{
 			recordInt.EvaluationType = type;
@@ -208,46 +208,46 @@ public class StoryTests : SceneTest
 	{
 		Beat beat = NewBeat("Records", null);
 		ChangeIntRecordTo to = Perf<ChangeIntRecordTo>(beat);
-		to.Record = "job7/int";
+		to.Record = "changes/int";
 		to.NewValue = 5;
 		ChangeIntRecordBy by = Perf<ChangeIntRecordBy>(to);
-		by.Record = "job7/int";
+		by.Record = "changes/int";
 		by.NewValue = 3;
 		ChangeBoolRecordTo boolTo = Perf<ChangeBoolRecordTo>(by);
-		boolTo.RecordName = "job7/bool";
+		boolTo.RecordName = "changes/bool";
 		boolTo.NewValue = true;
 		ChangeBoolRecordToggle toggle = Perf<ChangeBoolRecordToggle>(boolTo);
-		toggle.Record = "job7/toggled";
-		RecordsLibrary.GlobalSet("job7/toggled", true);
+		toggle.Record = "changes/toggled";
+		RecordsLibrary.GlobalSet("changes/toggled", true);
 		RecordSetter setter = Add<RecordSetter>("Setter");
-		setter.RecordName = "job7/set";
+		setter.RecordName = "changes/set";
 		setter.ValueToSet = 4;
 		MakeLump(beat);
 		Play();
 
 		Frames(1);
-		Assert.Equal(8, RecordsLibrary.GlobalValueOfInt("job7/int"));
-		Assert.True(RecordsLibrary.GlobalValueOfBool("job7/bool"));
-		Assert.False(RecordsLibrary.GlobalValueOfBool("job7/toggled"));
-		Assert.Equal(4, RecordsLibrary.GlobalValueOfInt("job7/set"));
+		Assert.Equal(8, RecordsLibrary.GlobalValueOfInt("changes/int"));
+		Assert.True(RecordsLibrary.GlobalValueOfBool("changes/bool"));
+		Assert.False(RecordsLibrary.GlobalValueOfBool("changes/toggled"));
+		Assert.Equal(4, RecordsLibrary.GlobalValueOfInt("changes/set"));
 	}
 
 	[Fact]
 	public void RecordsLibraryKeepsNestedRecordsGloballyAndPerEntity()
 	{
 		Entity entity = Actor("keeper");
-		RecordsLibrary.GlobalSet("job8/a/b", 2);
-		RecordsLibrary.GlobalSet("job8/a/flag", true);
-		entity.records.Set("job8/a/b", 7);
+		RecordsLibrary.GlobalSet("library/a/b", 2);
+		RecordsLibrary.GlobalSet("library/a/flag", true);
+		entity.records.Set("library/a/b", 7);
 
-		Assert.Equal(2, RecordsLibrary.GlobalValueOfInt("job8/a/b"));
-		Assert.True(RecordsLibrary.GlobalValueOfBool("job8/a/flag"));
-		Assert.Equal(0, RecordsLibrary.GlobalValueOfInt("job8/a/unset"));
-		Assert.False(RecordsLibrary.GlobalContains("job8/a/unset"));
-		Assert.True(RecordsLibrary.GlobalContains("job8/a/flag"));
-		Assert.Equal(7, entity.records.ValueOfInt("job8/a/b"));
-		Assert.False(entity.records.Contains("job8/a/flag"));
-		Assert.False(entity.records.ValueOfBool("job8/a/flag"));
+		Assert.Equal(2, RecordsLibrary.GlobalValueOfInt("library/a/b"));
+		Assert.True(RecordsLibrary.GlobalValueOfBool("library/a/flag"));
+		Assert.Equal(0, RecordsLibrary.GlobalValueOfInt("library/a/unset"));
+		Assert.False(RecordsLibrary.GlobalContains("library/a/unset"));
+		Assert.True(RecordsLibrary.GlobalContains("library/a/flag"));
+		Assert.Equal(7, entity.records.ValueOfInt("library/a/b"));
+		Assert.False(entity.records.Contains("library/a/flag"));
+		Assert.False(entity.records.ValueOfBool("library/a/flag"));
 	}
 
 	[Fact]
@@ -281,7 +281,7 @@ public class StoryTests : SceneTest
 		shortDelay.TimeDelay = 0.25f;
 		ClearPerformances clear = Perf<ClearPerformances>(Perf<ClearBeatHeap>(shortDelay));
 		ChangeIntRecordTo after = Perf<ChangeIntRecordTo>(clear);
-		after.Record = "job10/after";
+		after.Record = "heap/after";
 		after.NewValue = 1;
 		MakeLump(beat);
 		Play();
@@ -293,7 +293,7 @@ public class StoryTests : SceneTest
 		Assert.Equal(0, Lump.NumberOfBeatsInHeap);
 		Assert.Equal(1, Lump.NumberOfPerformancesUnderway);
 		Frames(1, 0.1f);
-		Assert.Equal(1, RecordsLibrary.GlobalValueOfInt("job10/after"));
+		Assert.Equal(1, RecordsLibrary.GlobalValueOfInt("heap/after"));
 		Assert.Equal(0, Lump.NumberOfPerformancesUnderway);
 		Assert.False(longDelay.Completed);
 	}
@@ -366,17 +366,17 @@ public class StoryTests : SceneTest
 	[Fact]
 	public void EntitiesAreRegisteredAndTheirBeatsHeapedOnceLumpIsUp()
 	{
-		Entity gone = Actor("job13gone", "crowd");
-		Entity kept = Actor("job13kept", "crowd");
+		Entity gone = Actor("gone", "crowd");
+		Entity kept = Actor("kept", "crowd");
 		Never(NewBeat("Owned", kept));
 		Play();
 		Frames(1);
 
 		Assert.Same(gone, Entity.GetEntityByGuid(gone.guid));
-		Assert.Same(kept, Entity.GetEntityByUniqueLabel("job13kept"));
+		Assert.Same(kept, Entity.GetEntityByUniqueLabel("kept"));
 		Assert.Equal(new[] { gone, kept }, Entity.GetEntitiesByTag("crowd"));
 		kept.AddTag("lead");
-		Entity late = Actor("job13late");
+		Entity late = Actor("late");
 		late.AddTag("lead");
 		Assert.Equal(new[] { kept }, Entity.GetEntitiesByTag("lead"));
 		MakeLump();
@@ -391,7 +391,7 @@ public class StoryTests : SceneTest
 		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByGuid(gone.guid));
 		Entity.CleanAllLists();
 		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByGuid(kept.guid));
-		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByUniqueLabel("job13kept"));
+		Assert.Throws<KeyNotFoundException>(() => Entity.GetEntityByUniqueLabel("kept"));
 		Assert.Throws<Exception>(() => Entity.GetEntitiesByTag("lead"));
 	}
 
