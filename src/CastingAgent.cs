@@ -163,9 +163,9 @@ public class CastingAgent
 				{
 					string debugList = "Expanded list: ";
 					
-					foreach(Guid go in list)
+					foreach(Guid guid in list)
 					{
-						debugList = debugList + Entity.GetEntityByGuid(go).gameObject.name + ", ";
+						debugList = debugList + Entity.GetEntityByGuid(guid).gameObject.name + ", ";
 					}
 					
 					Lump.CastingLog(debugList);
