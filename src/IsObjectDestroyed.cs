@@ -8,7 +8,7 @@ public class IsObjectDestroyed : Condition
 	{
 	}
 	
-	protected override bool InternalEvaluate(System.Collections.Generic.Dictionary<string, Entity> actors)
+	protected override bool InternalEvaluate(Dictionary<string, Entity> actors)
 	{
 		return ObjectToMonitor == null;
 	}
