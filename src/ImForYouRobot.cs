@@ -120,7 +120,7 @@ public class ImForYouRobot : MonoBehaviour {
 				_timer = 0;
 			}
 			
-			float alpha = _timer/_appearTime;
+			float alpha = _timer/_disappearTime;
 			animatedSprite.color = new Color (1, 1, 1, alpha);
 			
 			if (_timer == 0) {
