@@ -18,7 +18,7 @@ public class FacingDirectionActionRepresentation : MonoBehaviour {
 	void Start()
 	{
 		if (animations.Count > 1 && animations.Count != directionMotion.Count) {
-			throw new System.Exception(gameObject.name + ": If supplying more than one animation for this facing direction, you must provide a matching number of motion direction vectors so the correct animation can be chosen.");
+			throw new Exception(gameObject.name + ": If supplying more than one animation for this facing direction, you must provide a matching number of motion direction vectors so the correct animation can be chosen.");
 		}
 
 		// Hide all

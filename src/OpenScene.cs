@@ -16,22 +16,22 @@ public class OpenScene : Performance
 		{
 			if (Asynchronous)
 			{
-				UnityEngine.Application.LoadLevelAdditiveAsync(SceneName);
+				Application.LoadLevelAdditiveAsync(SceneName);
 			}
 			else
 			{
-				UnityEngine.Application.LoadLevelAdditive(SceneName);
+				Application.LoadLevelAdditive(SceneName);
 			}
 		}
 		else //not additive
 		{
 			if (Asynchronous)
 			{
-				UnityEngine.Application.LoadLevelAsync(SceneName);
+				Application.LoadLevelAsync(SceneName);
 			}
 			else
 			{
-				UnityEngine.Application.LoadLevel(SceneName);
+				Application.LoadLevel(SceneName);
 			}
 		}
 		
