@@ -16,16 +16,7 @@ public class RecordsLibrary
 	
 	public static bool GlobalContains(string record)
 	{
-		try
-		{
-			string recordOnly;
-			
-			return globalRecord.LookUpLib(record, out recordOnly)._records.ContainsKey(recordOnly);
-		}
-		catch (RecordNotFoundException)
-		{
-			return false;
-		}
+		return globalRecord.Contains(record);
 	}
 	
 	public static void GlobalSet(string record, int val)
