@@ -6,8 +6,8 @@
  * this one, so a nested beat shares its owner's cast. Engage then reuses that state, so it must
  * follow a successful evaluation, and EvaluateDismissCondition also overwrites the same fields.
  * GenerateMetaData walks the performance graph, marks each node as owned by this beat and sorts it
- * into plain performances or nested beats, and Completed checks both lists. EnsureChildrenAreCorrect rebuilds the expected
- * child objects in the scene hierarchy.
+ * into plain performances or nested beats, and Completed checks both lists.
+ * EnsureChildrenAreCorrect rebuilds the expected child objects in the scene hierarchy.
  */
 using UnityEngine;
 using System.Collections.Generic;
